@@ -1,0 +1,7 @@
+namespace Core.OmnideskCommunication.Models
+{
+    public class PostTicketRequest
+    {
+        public Case Case { get; set; }
+    }
+}
