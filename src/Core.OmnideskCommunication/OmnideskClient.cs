@@ -110,7 +110,7 @@ namespace Core.OmnideskCommunication
         public async Task<IReadOnlyCollection<OmnideskArticle>> GetArticlesAsync(int sectionId)
         {
             string body;
-            using (HttpResponseMessage response = await _client.GetAsync("api/kb_article.json"))
+            using (HttpResponseMessage response = await _client.GetAsync($"api/kb_article.json?section_id={sectionId}"))
             {
                 body = await response.Content.ReadAsStringAsync();
                 _logger.LogDebug("Response status: {0}; Response content: {1}", response.StatusCode, body);

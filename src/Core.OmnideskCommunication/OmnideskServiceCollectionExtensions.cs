@@ -1,6 +1,8 @@
 using System;
 using System.Net.Http.Headers;
 using System.Text;
+using Core.OmnideskCommunication.Models;
+using Core.Serialization;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -14,6 +16,8 @@ namespace Core.OmnideskCommunication
         {
             OmnideskOptions options = new OmnideskOptions();
             section.Bind(options);
+
+            services.AddSingleton<IJsonObjectConverter<PostTicketRequest>, SnakeCaseJsonObjectConverter<PostTicketRequest>>();
 
             services.AddHttpClient<IOmnideskClient, OmnideskClient>(x =>
             {

@@ -1,0 +1,7 @@
+namespace Core.Serialization
+{
+    public interface IJsonObjectConverter<in T>
+    {
+        string Serialize(T value);
+    }
+}
