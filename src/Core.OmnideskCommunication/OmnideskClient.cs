@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
-using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
 using Core.OmnideskCommunication.Models;
@@ -64,10 +63,10 @@ namespace Core.OmnideskCommunication
                     continue;
                 }
 
-                if (entry.Value is JObject selection)
+                if (entry.Value is JObject entryJson)
                 {
                     OmnideskCategoryEntry omnideskCategory =
-                        JsonConvert.DeserializeObject<OmnideskCategoryEntry>(selection.ToString());
+                        JsonConvert.DeserializeObject<OmnideskCategoryEntry>(entryJson.ToString());
                     categories.Add(omnideskCategory.Entry);
                 }
             }
@@ -96,10 +95,10 @@ namespace Core.OmnideskCommunication
                     continue;
                 }
 
-                if (entry.Value is JObject selection)
+                if (entry.Value is JObject entryJson)
                 {
                     OmnideskSectionEntry omnideskSection =
-                        JsonConvert.DeserializeObject<OmnideskSectionEntry>(selection.ToString());
+                        JsonConvert.DeserializeObject<OmnideskSectionEntry>(entryJson.ToString());
                     sections.Add(omnideskSection.Entry);
                 }
             }
@@ -128,10 +127,10 @@ namespace Core.OmnideskCommunication
                     continue;
                 }
 
-                if (entry.Value is JObject selection)
+                if (entry.Value is JObject entryJson)
                 {
                     OmnideskArticleEntry omnideskArticle =
-                        JsonConvert.DeserializeObject<OmnideskArticleEntry>(selection.ToString());
+                        JsonConvert.DeserializeObject<OmnideskArticleEntry>(entryJson.ToString());
                     articles.Add(omnideskArticle.Entry);
                 }
             }
