@@ -23,7 +23,7 @@ namespace Core.OmnideskCommunication
             {
                 x.BaseAddress = new Uri(options.BaseUri);
 
-                var credentials = Encoding.UTF8.GetBytes($"{options.Email}:{options.Key}");
+                byte[] credentials = Encoding.UTF8.GetBytes($"{options.Email}:{options.Key}");
                 string credentialsBase64 = Convert.ToBase64String(credentials);
 
                 x.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", credentialsBase64);

@@ -5,7 +5,7 @@ namespace Core.OmnideskCommunication.Models
     public class OmnideskArticleEntry
     {
         [JsonProperty("kb_article")]
-        public OmnideskArticle Entry;
+        public OmnideskArticle Entry { get; set; }
     }
     
     public class OmnideskArticle
